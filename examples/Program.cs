@@ -58,6 +58,12 @@ public static class Program
         var player = gameManger.getPlayer;
         var position = player.transform.position;
         var props = Enum.GetValues<Run_PropsType>().Where(player.HaveProps);
-        return FormattableString.Invariant($"{gameManger.gameStatus} x={position.x:0.00} y={position.y:0.00} z={position.z:0.00} score={gameManger.getGamingData.getScore} gold={gameManger.getGamingData.getGold} props={string.Join(",", props)} playerGold={PlayerDataManger.inter.gold}");
+        return FormattableString.Invariant($"{gameManger.gameStatus} x={Round(position.x)} y={Round(position.y)} z={Round(position.z)} score={gameManger.getGamingData.getScore} gold={gameManger.getGamingData.getGold} props={string.Join(",", props)} playerGold={PlayerDataManger.inter.gold}");
+    }
+
+    // Two decimals, and no "-0.00" for a hair below zero.
+    static string Round(float value)
+    {
+        return (MathF.Round(value, 2) + 0f).ToString("0.00", CultureInfo.InvariantCulture);
     }
 }

@@ -44,7 +44,7 @@ public static class RunScene
         effect.shadow = Make("Shadow", player.transform, Vector3.zero);
         effect.shadow.AddComponent<ObjectFixedAngle>();
 
-        var chaser = Character("Chaser", new Vector3(0, 0, -3));
+        var chaser = Character("Chaser", new Vector3(0, 0, -2));
         chaser.isAI = true;
 
         var startView = Make("StartView", null, new Vector3(-3, 2, 6)).transform;
