@@ -6,6 +6,7 @@ public class Run_AIPlayer : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        playerAnimator = GetComponent<Run_PlayerAnimator>();
         // Subscribes in Start, so Run_GameManger.instance must already be set by its Awake.
         Run_GameManger.instance.getPlayer.onJump += OnJump;
 	}

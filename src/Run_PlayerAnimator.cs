@@ -44,6 +44,7 @@ public class Run_PlayerAnimator : MonoBehaviour {
 		player.onFalling    += OnFalling;
 		player.onGrounded   += OnGrounded;
 		player.onPropsGet   += OnPropsGet;
+		player.onPropsEffectStop += OnPropsStop;
 	}
 
 	void    Start()

@@ -61,8 +61,6 @@ public class Run_Props : Run_GameObject {
 		switch (propsType)
 		{
 		case Run_PropsType.Gold:
-			break;
-		case Run_PropsType.Magnet:
 			if (Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.isMagnet)
 			{
 				float   dis     = transform.position.z
@@ -70,11 +68,13 @@ public class Run_Props : Run_GameObject {
 
 				if (dis < 10 && dis >= 0)
 				{
-					// Pulls a pickup up to 10 units ahead toward the player, covering a share of
+					// Pulls gold up to 10 units ahead toward the player, covering a share of
 					// the gap each frame.
 					transform.position += (Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.transform.position - transform.position)   * 10 * Time.deltaTime;
 				}
 			}
+			break;
+		case Run_PropsType.Magnet:
 			break;
 			
 		default:
