@@ -104,7 +104,7 @@ public static class RunScene
             boosts.priceTexts[i] = Text(boostsTypes[i] + "Price", boosts.transform);
             boosts.levelUpButtons[i] = Button("Buy" + boostsTypes[i], boosts.transform);
         }
-        boosts.playerGoldText = Text("Gold", boosts.transform);
+        boosts.playerGoldText = Text("BoostsGold", boosts.transform);
         boosts.closeButton = Button("Close", boosts.transform);
     }
 

@@ -58,11 +58,13 @@ namespace UnityEngine
 
         public static void SetEditor(bool isEditor) => Application.isEditor = isEditor;
 
+        // The first shown object with that name, or null.
+        public static GameObject Find(string name) => World.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+
         // Clicks the shown button whose object has that name; false when there is none.
         public static bool Click(string name)
         {
-            var button = World.objects.Where(g => g.activeInHierarchy && g.name == name)
-                .Select(g => g.GetComponent<UI.Button>()).FirstOrDefault(b => b != null);
+            var button = Find(name)?.GetComponent<UI.Button>();
             button?.onClick.Invoke();
             return button != null;
         }
