@@ -47,6 +47,14 @@ static class Game
         Runner.Run(seconds);
     }
 
+    // Takes the row of gold in the left lane, then goes back to the middle lane.
+    public static void CollectTheGold()
+    {
+        Press(KeyCode.A);
+        RunTo(45);
+        Press(KeyCode.D);
+    }
+
     // Runs into the low block in the middle lane, then waits for the game over screen to be up.
     public static Run_GameManger.GameStatus Die()
     {

@@ -24,9 +24,7 @@ public class GameOverTests
     public void HeadOnHit_KillsThenAfterTwoSecondsShowsHighScoreAndKeepsScoreAndGold()
     {
         var game = Game.Load();
-        Game.Press(KeyCode.A);
-        Game.RunTo(45);
-        Game.Press(KeyCode.D);
+        Game.CollectTheGold();
         Game.RunUntil(() => game.gameStatus == Status.WaitGameOver);
         Assert.Equal("death", Game.animator.state);
         float diedAt = Time.time;
@@ -51,9 +49,7 @@ public class GameOverTests
     public void GameOverScreen_ShowsTheRunWithACryingModelAndItsButtonsWork()
     {
         var game = Game.Load();
-        Game.Press(KeyCode.A);
-        Game.RunTo(45);
-        Game.Press(KeyCode.D);
+        Game.CollectTheGold();
         Game.Die();
         var root = UI_GameOverUI.instance.playerRoot;
         Assert.Equal(game.getGamingData.getScore.ToString(), Game.Text("Score"));
