@@ -29,7 +29,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            var transform = ((target as Component)?.gameObject ?? (GameObject)target).transform;
+            var transform = GameObjectOf(target).transform;
             while (transform.parent != null)
                 transform = transform.parent;
             transform.gameObject.persistent = true;
@@ -38,13 +38,16 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var copy = World.Clone(original);
-            var root = ((copy as Component)?.gameObject ?? (GameObject)copy).transform;
+            var root = GameObjectOf(copy).transform;
             root.position = position;
             root.rotation = rotation;
             return copy;
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original);
+
+        // A component's object, or the object itself.
+        internal static GameObject GameObjectOf(Object obj) => (obj as Component)?.gameObject ?? (GameObject)obj;
     }
 
     public sealed class GameObject : Object

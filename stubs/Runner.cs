@@ -249,7 +249,7 @@ namespace UnityEngine
         // copy pointed at the copy), then wakes the copy.
         internal static Object Clone(Object original)
         {
-            var source = (original as Component)?.gameObject ?? (GameObject)original;
+            var source = Object.GameObjectOf(original);
             var map = new Dictionary<Object, Object>();
             bool wasLoading = loading;
             loading = true;
