@@ -76,7 +76,7 @@ public class Run_Camera : Cyvotor_ComponentSingletonObject<Run_Camera> {
 
         // Until yaw is within 0.2 the camera keeps looking ahead; after that isGamingView lets
         // Run_GameManger enter Gaming.
-        if (transform.eulerAngles.y > 0.2f || transform.eulerAngles.y < -0.2f)
+        if (transform.eulerAngles.y > 0.2f && transform.eulerAngles.y < 359.8f)
             transform.LookAt(new Vector3(0, 0, player.transform.position.z) + Vector3.up * 2);
         else
             _isGamingView = true;

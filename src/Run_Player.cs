@@ -692,7 +692,11 @@ public  class Run_Player : MonoBehaviour {
 
 		case Run_PropsType.JetCans:
 			_isJetCans = true;
-			flyHeight = 3.5f;
+			// Superman's greater height holds while it lasts.
+			if (!_isSuperman)
+			{
+				flyHeight = 3.5f;
+			}
 			Debug.Log("Get Props:JetCans");
 			active = true;
 			break;
@@ -831,16 +835,17 @@ public  class Run_Player : MonoBehaviour {
 
 			Vector3 moveDir = hit.moveDirection;
 
-			// Side hits push the player back the other way; only a nearly head-on hit (normal
-			// within 10 degrees of backward) kills.
+			// Side hits push the player back the other way, also under reversed controls, which
+			// LaneChange would otherwise swap; only a nearly head-on hit (normal within 10 degrees
+			// of backward) kills.
 			if (moveDir.x < 0)
 			{
-				LaneChange(false);
+				LaneChange(isOperationReversed);
 				hited   = true;
 			}
 			if (moveDir.x > 0)
 			{
-				LaneChange(true);
+				LaneChange(!isOperationReversed);
 				hited   = true;
 			}
 

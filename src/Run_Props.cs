@@ -90,7 +90,7 @@ public class Run_Props : Run_GameObject {
 		{
 			//获得金币计数器
 
-			if (propsType       != getInfo.propsType)
+			if (propsType       != getInfo.propsType || Time.time - getInfo.getTime >= 0.5f)
 			{
 				getInfo.getNumber = 0;
 			}

@@ -39,6 +39,12 @@ static class Game
         }
     }
 
+    // Moves the track's pickup of this type, not yet taken, just ahead of the player.
+    public static void PutAhead(Run_PropsType type)
+    {
+        Runner.Find(type.ToString()).transform.position = position + new Vector3(0, 1, 1);
+    }
+
     public static void RunTo(float z) => RunUntil(() => position.z >= z);
 
     public static void Press(KeyCode key, float seconds = 0.7f)

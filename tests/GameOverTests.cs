@@ -18,6 +18,12 @@ public class GameOverTests
         Assert.Contains("CameraShake", Run_Camera.instance.GetComponent<Animation>().played);
         Assert.Contains("Hit", Game.sounds);
         Assert.Equal(children + 1, Game.player.transform.childCount);
+
+        // Reversed, D moves left into the wall; the push still goes right.
+        Game.PutAhead(Run_PropsType.OperationReversed);
+        Runner.Frame();
+        Game.Press(KeyCode.D);
+        Assert.Equal(4, Game.position.x);
     }
 
     [Fact]

@@ -60,6 +60,18 @@ public class PropsTests
         AssertFallsWhenItEnds(() => Game.player.isJetCans);
     }
 
+    [Fact]
+    public void Superman_KeepsItsHeightWhenJetCansArePickedUp()
+    {
+        Game.Load();
+        Game.PutAhead(Run_PropsType.Superman);
+        Runner.Run(2);
+        Game.PutAhead(Run_PropsType.JetCans);
+        Runner.Run(1);
+        Assert.True(Game.player.isJetCans);
+        Assert.Equal(12, Game.position.y);
+    }
+
     static void AssertSpeed(float speed)
     {
         float z = Game.position.z;

@@ -10,6 +10,8 @@ public class RunTests
     public void StartRun_WaitsThenCameraSettlesAndScoreGrows100ASecond()
     {
         var game = Game.Load(start: false);
+        // From the right of the track the camera's yaw settles just under 360 degrees.
+        Run_Camera.instance.transform.position = new Vector3(3, 2, 6);
         Runner.Run(1);
         Assert.Equal(Status.Wait, game.gameStatus);
         Assert.Equal(0, Game.position.z);
