@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9: player data; jobs 11 and 12: effect helpers and camera commands.
+// Player data, effect helpers and camera commands.
 public class DataAndHelperTests
 {
     [Fact]

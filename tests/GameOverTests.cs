@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Status = Run_GameManger.GameStatus;
 
-// Jobs 6-8: hits, the game over screen and the boosts screen.
+// Hits, the game over screen and the boosts screen.
 public class GameOverTests
 {
     [Fact]

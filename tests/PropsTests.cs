@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 5: pickups and timed props.
+// Pickups and timed props.
 public class PropsTests
 {
     [Fact]

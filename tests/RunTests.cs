@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Status = Run_GameManger.GameStatus;
 
-// Jobs 1-4 and 10: the run, lanes, jump, slide, and the chaser.
+// The run, lanes, jump, slide, and the chaser.
 public class RunTests
 {
     [Fact]
