@@ -211,7 +211,7 @@ public  class Run_Player : MonoBehaviour {
 
 		// Wait applies only gravity, StartGame adds forward speed, and Gaming adds input, lane
 		// moves and flight; GameOver leaves the controller still.
-		Run_GameManger.GameStatus   gameStatus  = Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.gameStatus;
+		Run_GameManger.GameStatus   gameStatus  = Run_GameManger.instance.gameStatus;
 
 		switch (gameStatus)
 		{
@@ -681,7 +681,7 @@ public  class Run_Player : MonoBehaviour {
 		switch (props.propsType)
 		{
 		case Run_PropsType.Gold:
-			Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getGamingData.getGold += 1;
+			Run_GameManger.instance.getGamingData.getGold += 1;
 			break;
 		case Run_PropsType.Magnet:
 			playerAnimator.PlayMagnet();
@@ -857,7 +857,7 @@ public  class Run_Player : MonoBehaviour {
 				{
 					playerAnimator.Play(Run_PlayerAnimator.AnimationType.death);
 
-					Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.GameOver();
+					Run_GameManger.instance.GameOver();
 					SetPlayerStatus(PlayerStatus.Death);
 					hited   = true;
 				}

@@ -61,16 +61,16 @@ public class Run_Props : Run_GameObject {
 		switch (propsType)
 		{
 		case Run_PropsType.Gold:
-			if (Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.isMagnet)
+			if (Run_GameManger.instance.getPlayer.isMagnet)
 			{
 				float   dis     = transform.position.z
-					- Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.transform.position.z;
+					- Run_GameManger.instance.getPlayer.transform.position.z;
 
 				if (dis < 10 && dis >= 0)
 				{
 					// Pulls gold up to 10 units ahead toward the player, covering a share of
 					// the gap each frame.
-					transform.position += (Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.transform.position - transform.position)   * 10 * Time.deltaTime;
+					transform.position += (Run_GameManger.instance.getPlayer.transform.position - transform.position)   * 10 * Time.deltaTime;
 				}
 			}
 			break;

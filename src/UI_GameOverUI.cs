@@ -33,12 +33,12 @@ public class UI_GameOverUI : Cyvotor_ComponentSingletonObject<UI_GameOverUI>
 
 	private void homeButton_OnClick (GameObject go)
 	{
-		Cyvotor_ComponentSingletonObject<UI_GameUIManger>.instance.HomeButtonEvent ();
+		UI_GameUIManger.instance.HomeButtonEvent ();
 	}
 
 	private void boostsButton_OnClick (GameObject go)
 	{
-		Cyvotor_ComponentSingletonObject<UI_BoostsUI>.instance.Show (CloseBoostsUIEvent);
+		UI_BoostsUI.instance.Show (CloseBoostsUIEvent);
 		// Hide the character while the boosts screen is open; CloseBoostsUIEvent, passed to Show
 		// as the close callback, brings it back.
 		playerRoot.gameObject.SetActive (false);
@@ -54,15 +54,15 @@ public class UI_GameOverUI : Cyvotor_ComponentSingletonObject<UI_GameOverUI>
 
 	private void playButton_OnClick (GameObject go)
 	{
-		Cyvotor_ComponentSingletonObject<UI_GameUIManger>.instance.ResetButtonEvent ();
+		UI_GameUIManger.instance.ResetButtonEvent ();
 	}
 
 	public void Show ()
 	{
 		gameObject.SetActive (true);
 
-		scoreText.text = Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getGamingData.getScore.ToString ();
-		goldText.text = Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getGamingData.getGold.ToString ();
+		scoreText.text = Run_GameManger.instance.getGamingData.getScore.ToString ();
+		goldText.text = Run_GameManger.instance.getGamingData.getGold.ToString ();
 		playerGoldText.text = PlayerDataManger.inter.gold.ToString ();
 
 		UI_RankingPlayerUI rankingPlayer;
@@ -82,7 +82,7 @@ public class UI_GameOverUI : Cyvotor_ComponentSingletonObject<UI_GameOverUI>
 		}
 
 		// Each call to Show adds a new model under playerRoot.
-		GameObject playerModel = GameObject.Instantiate<GameObject> (Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.getPlayer.playerUIModel);
+		GameObject playerModel = GameObject.Instantiate<GameObject> (Run_GameManger.instance.getPlayer.playerUIModel);
 		playerModel.transform.parent = playerRoot;
 		// Reset the local transform so the model sits at the origin of playerRoot with unit scale,
 		// whatever the prefab's own values are.

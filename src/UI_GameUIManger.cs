@@ -9,16 +9,16 @@ public class UI_GameUIManger : Cyvotor_ComponentSingletonObject<UI_GameUIManger>
 {
     void Start()
     {
-        Cyvotor_ComponentSingletonObject<UI_GameOverUI>.instance.Hide();
-        Cyvotor_ComponentSingletonObject<UI_BoostsUI>.instance.Hide();
+        UI_GameOverUI.instance.Hide();
+        UI_BoostsUI.instance.Hide();
 
-        Cyvotor_ComponentSingletonObject<Run_GameManger>.instance.onGameStatusChange += OnGameStatusChange;
+        Run_GameManger.instance.onGameStatusChange += OnGameStatusChange;
     }
 
     private void OnGameStatusChange(Run_GameManger.GameStatus changeStatus)
     {
         if (changeStatus == Run_GameManger.GameStatus.GameOver || changeStatus == Run_GameManger.GameStatus.HighScore)
-            Cyvotor_ComponentSingletonObject<UI_GameOverUI>.instance.Show();
+            UI_GameOverUI.instance.Show();
     }
 
     /// <summary>
