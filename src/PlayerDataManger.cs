@@ -76,12 +76,13 @@ public class PlayerDataManger : MonoBehaviour
         get { return _energy; }
         set
         {
-            // Raising energy, or spending it from exactly 5, calls TimeManger.SaveGetEnergyTime.
+            // Raising energy, or spending it from exactly maxEnergy, calls
+            // TimeManger.SaveGetEnergyTime.
             if (value > _energy)
                 TimeManger.SaveGetEnergyTime();
             else
             {
-                if (_energy == 5)
+                if (_energy == maxEnergy)
                     TimeManger.SaveGetEnergyTime();
             }
             // Compares the raw value, so setting -1 while already at 0 still saves.
