@@ -215,14 +215,14 @@ public class PlayerDataManger : MonoBehaviour
     {
         // Adds the new score to the stored three, sorts them descending and keeps the top three,
         // e.g. [500,300,100] + 400 gives [500,400,300].
-        var a = _rankScore.ToList();
-        a.Add(score);
+        var scores = _rankScore.ToList();
+        scores.Add(score);
 
-        a = a.OrderByDescending((p) => p).ToArray().ToList();
+        scores = scores.OrderByDescending((p) => p).ToList();
 
         for (int i = 0; i < 3; i++)
         {
-            _rankScore[i] = a[i];
+            _rankScore[i] = scores[i];
             PlayerPrefs.SetInt("PlayerRank" + (i + 1), _rankScore[i]);
         }
     }
