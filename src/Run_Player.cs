@@ -106,7 +106,7 @@ public  class Run_Player : MonoBehaviour {
 
 	private float   inTheAirTime;
 
-	private float   targetHeight;
+	private float   verticalSpeed;
 
 	private bool    groundAutoJump;
 
@@ -395,10 +395,10 @@ public  class Run_Player : MonoBehaviour {
 
 	private void    Gravity()
 	{
-		// targetHeight is a vertical speed in units/s, not a height; it falls by gravity each
-		// airborne frame, e.g. 12 - 20*0.02 = 11.6.
-		float   speedY = targetHeight * Time.deltaTime;
-		moveDirection.y = speedY;
+		// verticalSpeed is in units/s; it falls by gravity each airborne frame, e.g.
+		// 12 - 20*0.02 = 11.6.
+		float   moveY = verticalSpeed * Time.deltaTime;
+		moveDirection.y = moveY;
 
 		//是否在地面
 
@@ -410,13 +410,13 @@ public  class Run_Player : MonoBehaviour {
 				inTheAirTime = Time.time;
 			}
 
-			float   val = targetHeight - gravity * Time.deltaTime;
+			float   val = verticalSpeed - gravity * Time.deltaTime;
 
 			if (val < 0)
 			{
 				// onFalling fires only once, when the vertical speed first turns negative, not on
 				// every descending frame.
-				if (targetHeight < 0 && inTheAir)
+				if (verticalSpeed < 0 && inTheAir)
 				{
 				}
 				else
@@ -428,7 +428,7 @@ public  class Run_Player : MonoBehaviour {
 				}
 			}
 
-			targetHeight = val;
+			verticalSpeed = val;
 
 			inTheAir = true;
 		}
@@ -443,7 +443,7 @@ public  class Run_Player : MonoBehaviour {
 
 				// A small downward speed keeps the controller pressed to the ground so isGrounded
 				// stays true.
-				targetHeight = -1;
+				verticalSpeed = -1;
 				inTheAir     = false;
 
 				if (onGrounded != null)
@@ -542,7 +542,7 @@ public  class Run_Player : MonoBehaviour {
 		if (isJump == false && controller.isGrounded == true)
 		{
 			CancelDown();
-			targetHeight = jumpHeight;
+			verticalSpeed = jumpHeight;
 			isJump = true;
 
 			playerAnimator.Play(Run_PlayerAnimator.AnimationType.jumpUp);
